@@ -1,13 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Api.DCON_Protocol_Err;
-using Api;
-using io;
-using Api.DCON_Protocol;
-using Api.DCON_Protocol_I_7K;
-using Api.DCON_Protocol_I_7K_Err;
-using Api.DCON_Protocol_ExceptionCode;
-using Api.DCON_Protocol_ExceptionCode_I_7K;
 
 namespace LANNOTRA
 {
@@ -25,7 +17,7 @@ namespace LANNOTRA
 			}
 			catch(Exception ex)
 			{
-				Api.EventCenter.Raise(io.module.ID + "Load Form Failed", ex.Message);
+				EventCenter.Raise(io.module.ID + "Load Form Failed", ex.Message);
 			}
 		}
 		#endregion
