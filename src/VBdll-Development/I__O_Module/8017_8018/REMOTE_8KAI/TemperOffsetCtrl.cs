@@ -28,7 +28,7 @@ namespace LANNOTRA
             // 
             // lbOffset
             // 
-            this.lbOffset.Location = new System.Drawing.Point(5, 15);
+            this.lbOffset.Location = new System.Drawing.Point(15, 15);
             this.lbOffset.Name = "lbOffset";
             this.lbOffset.Size = new System.Drawing.Size(140, 16);
             this.lbOffset.Text = "Temperature Offset";
@@ -64,18 +64,18 @@ namespace LANNOTRA
             for (int i = 0; i < txtOffset.Length; i++)
             {
                 Label lbCH = new Label();
-                lbCH.Location = new Point(5, i * 25 + 38);
+                lbCH.Location = new Point(15, i * 25 + 38);
                 lbCH.Size = new Size(45, 16);
                 lbCH.Text = "CH" + i;
                 txtOffset[i] = new TextBox();
-                txtOffset[i].Location = new Point(55, i * 25 + 35);
+                txtOffset[i].Location = new Point(65, i * 25 + 35);
                 txtOffset[i].Name = "txtOffset" + i;
                 txtOffset[i].Size = new Size(70, 23);
                 Controls.Add(lbCH);
                 Controls.Add(txtOffset[i]);
             }
-            btnSetOffset.Location = new Point(5, txtOffset.Length * 25 + 40);
-            Size = new Size(150, txtOffset.Length * 25 + 70);
+            btnSetOffset.Location = new Point(15, txtOffset.Length * 25 + 40);
+            Size = new Size(160, txtOffset.Length * 25 + 70);
             LoadOffset();
         }
         #endregion
