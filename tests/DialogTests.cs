@@ -9,23 +9,24 @@ namespace LANNOTRA
 {
     public class DialogTests
     {
-        // Opens the dialog as the example host does, runs one step a timer tick while the monitor loop runs, then presses Exit.
+        // Opens the dialog as the example host does, runs one step a timer tick once its monitor loop has run a while, then presses Exit.
         static void Run(CIO io, bool offline, params Action<Form>[] steps)
         {
             Exception failure = null;
-            int next = 0;
+            int next = -1, waited = 0;
             Timer timer = new Timer();
             timer.Interval = 300;
             timer.Tick += delegate
             {
                 Form f = Application.OpenForms["frmRemote8KAI"];
-                if (f == null) return;
+                if (f == null || (Form.ActiveForm != f && ++waited < 50)) return;
                 timer.Stop();
                 try
                 {
+                    if (Form.ActiveForm != f) throw new Exception("the dialog was not activated: is a window manager running?");
                     if (next < steps.Length)
                     {
-                        steps[next++](f);
+                        if (next++ >= 0) steps[next - 1](f);
                         timer.Start();
                         return;
                     }
@@ -194,7 +195,7 @@ namespace LANNOTRA
             {
                 Assert.Equal(20, io.module.aiCh);
                 Assert.Equal("Single-Ended", Find<Label>(f, "lbSingleEnd").Text);
-                Assert.Equal(1, f.Controls.Find("txtAI19", true).Length);
+                Assert.Single(f.Controls.Find("txtAI19", true));
                 Assert.Equal(true, OffLineIO.singleEndedSlots[2]);
             });
             io = Module("8017Z", "B202");
@@ -202,7 +203,7 @@ namespace LANNOTRA
             {
                 Assert.Equal(10, io.module.aiCh);
                 Assert.Equal("Differential", Find<Label>(f, "lbSingleEnd").Text);
-                Assert.Equal(0, f.Controls.Find("txtAI10", true).Length);
+                Assert.Empty(f.Controls.Find("txtAI10", true));
             });
         }
 
@@ -266,7 +267,7 @@ namespace LANNOTRA
                 Click(f, "btnSaveEvent");
                 Assert.Contains("Test==>logged", File.ReadAllText(log));
                 Click(f, "btnClear");
-                Assert.Equal(0, list.Items.Count);
+                Assert.Empty(list.Items);
             });
         }
 
