@@ -56,7 +56,7 @@ namespace LANNOTRA
             else if (id.IndexOf("C") >= 0) type = "0D";
             bool multiType = id == "8017Z" || id == "8017D" || id.IndexOf("18Z") >= 0 || id == "8018P" ||
                 id.IndexOf("19") >= 0 || id.IndexOf("15") >= 0 || io.module.moduleType == 2;
-            io.device = new I8KModule(id, args[1], Convert.ToByte(Option(args, "--type", type), 16), id == "8017Z" || id == "8017D" ? 20 : io.module.aiCh, multiType);
+            io.device = new I8KModule(Convert.ToByte(Option(args, "--type", type), 16), id == "8017Z" || id == "8017D" ? 20 : io.module.aiCh, multiType);
             io.device.singleEnded = single;
             io.device.cjc = float.Parse(Option(args, "--cjc", "25"), CultureInfo.InvariantCulture);
             string[] inputs = Option(args, "--inputs", string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);

@@ -6,8 +6,6 @@ namespace LANNOTRA
 {
     public class I8KModule
     {
-        public string ID;
-        public string Firmware;
         public short TT = 0;
         public short FF = 0;
         public bool multiType = false;
@@ -18,10 +16,8 @@ namespace LANNOTRA
         public float[] offset;
         public float cjc = 25;
 
-        public I8KModule(string ID, string firmware, byte typeCode, int channels, bool multiType)
+        public I8KModule(byte typeCode, int channels, bool multiType)
         {
-            this.ID = ID;
-            Firmware = firmware;
             TT = typeCode;
             this.multiType = multiType;
             this.typeCode = new byte[channels];
