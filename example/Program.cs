@@ -19,7 +19,8 @@ namespace LANNOTRA
                 return;
             }
             EventCenter.ExceptionEvent += new EventCenter.ExceptionHandler(OnException);
-            new DCON_8KAI().Execute(FindModule(args), Array.IndexOf(args, "--offline") >= 0);
+            CIO io = FindModule(args);
+            new DCON_8KAI().Execute(io, io.isOffline);
         }
         static void OnException(string exceptionSource, string msg)
         {
