@@ -161,7 +161,26 @@ namespace LANNOTRA
                 Assert.Equal(0xA1, io.device.FF);
                 Assert.Equal(0xA1, io.FF);
                 Assert.Equal(6, Find<ComboBox>(f, "cboTypeCode").SelectedIndex);
+
+                Find<ComboBox>(f, "cboDataFormat").Text = "Hex";
+                Click(f, "btnSetting");
+                Assert.Equal(0xA1, io.device.FF);
             });
+
+            // a type code the list lacks: the load's message is answered, nothing is selected, the write keeps the module's type code
+            io = Module("8017", "B202", "--type", "05");
+            Timer answer = new Timer();
+            answer.Tick += delegate { if (Form.ActiveForm != null && Form.ActiveForm.Text == "Error") Form.ActiveForm.Close(); };
+            answer.Start();
+            Run(io, false, delegate(Form f)
+            {
+                Assert.Equal(-1, Find<ComboBox>(f, "cboTypeCode").SelectedIndex);
+                Find<ComboBox>(f, "cboDataFormat").SelectedIndex = 1;
+                Click(f, "btnSetting");
+                Assert.Equal(0x05, io.device.TT);
+                Assert.Equal(0x01, io.device.FF);
+            });
+            answer.Dispose();
         }
 
         [Fact]

@@ -828,13 +828,17 @@ namespace LANNOTRA
             short value = 0, gIndex = 0, found = 0;
             byte DataFormat = 0, value2 = 0, value3=0;
             string xx;
-            if (multiTypeCode == false)
+            if (multiTypeCode == false && cboTypeCode.SelectedIndex == -1)
+                value = gIO.TT;
+            else if (multiTypeCode == false)
             {
                 xx = (string)(cboTypeCode.Items[cboTypeCode.SelectedIndex]);
                 value = Convert.ToByte(xx.Substring(1, 2), 16);
             }
             if (cboDataFormat.SelectedIndex == 2)
                 DataFormat = 3;
+            else if (cboDataFormat.SelectedIndex == -1)
+                DataFormat = (byte)(gIO.FF & 0x0003);
             else
                 DataFormat = (byte)cboDataFormat.SelectedIndex;
             if (ID.IndexOf("17") >= 0)
