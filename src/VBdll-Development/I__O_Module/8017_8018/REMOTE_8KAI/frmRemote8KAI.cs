@@ -1071,7 +1071,7 @@ namespace LANNOTRA
                         TabControl tbTemp = (TabControl)ctTemp;
                         for (int i = 0; i < tbTemp.TabPages.Count; i++)
                         {
-                            tag = ((Control)tbTemp.TabPages[i]).Name;
+                            tag = tbTemp.TabPages[i].Name;
                             value = tbTemp.TabPages[i].Text;
                             tagArray.Add(tag);
                             valueArray.Add(value);
@@ -1080,7 +1080,7 @@ namespace LANNOTRA
                                 if (c1 is ComboBox) continue;
                                 if (c1 is TextBox) continue;
                                 if (c1 is System.Windows.Forms.ListBox) continue;
-                                tag = ((System.Windows.Forms.Control)c1).Name.ToString();
+                                tag = c1.Name;
                                 value = c1.Text;
                                 if (value != "" && value != null)
                                 {
@@ -1093,7 +1093,7 @@ namespace LANNOTRA
                     else
                     {
                         if (ctTemp is System.Windows.Forms.ListBox) continue;
-                        tag = ((System.Windows.Forms.Control)ctTemp).Name.ToString();
+                        tag = ctTemp.Name;
                         value = ctTemp.Text;
                         if (value != "" && value != null)
                         {
@@ -1126,13 +1126,13 @@ namespace LANNOTRA
                         if(ctTemp is TabControl)
                         {
                             TabControl tbTemp = (TabControl)ctTemp;
-                            for (int i = 0; i < (int)tbTemp.TabPages.Count; i++)
+                            for (int i = 0; i < tbTemp.TabPages.Count; i++)
                             {
                                 for (int i2 = 0; i2 < tagArray.Count; i2++)
                                 {
-                                    if (((Control)tbTemp.TabPages[i]).Name == (string)tagArray[i2])
+                                    if (tbTemp.TabPages[i].Name == (string)tagArray[i2])
                                     {
-                                        ((Control)tbTemp.TabPages[i]).Text = (string)valueArray[i2]; break;
+                                        tbTemp.TabPages[i].Text = (string)valueArray[i2]; break;
                                     }
                                 }
                                 foreach (Control c1 in tbTemp.TabPages[i].Controls)
@@ -1141,9 +1141,9 @@ namespace LANNOTRA
                                     if (c1 is System.Windows.Forms.ComboBox) continue;
                                     for (int i2 = 0; i2 < tagArray.Count; i2++)
                                     {
-                                        if (((Control)c1).Name == (string)tagArray[i2])
+                                        if (c1.Name == (string)tagArray[i2])
                                         {
-                                            ((Control)c1).Text = (string)valueArray[i2]; break;
+                                            c1.Text = (string)valueArray[i2]; break;
                                         }
                                     }
                                 }
@@ -1153,9 +1153,9 @@ namespace LANNOTRA
                             if (ctTemp is System.Windows.Forms.ListBox) continue;
                             for (int i = 0; i < tagArray.Count; i++)
                             {
-                                if (((Control)ctTemp).Name == (string)tagArray[i])
+                                if (ctTemp.Name == (string)tagArray[i])
                                 {
-                                    ((Control)ctTemp).Text = (string)valueArray[i]; break;
+                                    ctTemp.Text = (string)valueArray[i]; break;
                                 }
                             }
                         }
