@@ -825,15 +825,15 @@ namespace LANNOTRA
         #endregion
         private void btnSetting_Click(object sender, System.EventArgs e)
         {
-            short value = 0, gIndex = 0, found = 0;
-            byte DataFormat = 0, value2 = 0, value3=0;
-            string xx;
+            short typeCode = 0, config = 0;
+            byte DataFormat = 0, fastMode = 0, filter = 0;
+            string item;
             if (multiTypeCode == false && cboTypeCode.SelectedIndex == -1)
-                value = gIO.TT;
+                typeCode = gIO.TT;
             else if (multiTypeCode == false)
             {
-                xx = (string)(cboTypeCode.Items[cboTypeCode.SelectedIndex]);
-                value = Convert.ToByte(xx.Substring(1, 2), 16);
+                item = (string)(cboTypeCode.Items[cboTypeCode.SelectedIndex]);
+                typeCode = Convert.ToByte(item.Substring(1, 2), 16);
             }
             if (cboDataFormat.SelectedIndex == 2)
                 DataFormat = 3;
@@ -844,17 +844,17 @@ namespace LANNOTRA
             if (ID.IndexOf("17") >= 0)
             {
                 if (cboFastMode.SelectedIndex == 0 || cboFastMode.SelectedIndex == -1)
-                    value2 = 0;
+                    fastMode = 0;
                 else
-                    value2 = 32;
+                    fastMode = 32;
             }
             if (cboInputFilter.SelectedIndex == 0 || cboInputFilter.SelectedIndex == -1)
-                value3 = 0;
+                filter = 0;
             else
-                value3 = 128;
-            gIndex = (short)(DataFormat + value2 + value3);
+                filter = 128;
+            config = (short)(DataFormat + fastMode + filter);
             CmdDebug Cmd = new CmdDebug("Set8KConfig");
-            found = i8KProtocol.Set8KConfig(gIO,  ref Cmd, -1, value, gIndex);
+            i8KProtocol.Set8KConfig(gIO,  ref Cmd, -1, typeCode, config);
 
             LoadConfig(gIO);
         }
@@ -889,8 +889,8 @@ namespace LANNOTRA
                 {
                     for (int i = 0; i < cboTypeCode.Items.Count; i++)
                     {
-                        string xx = (string)(cboTypeCode.Items[i]);
-                        if (Convert.ToByte(xx.Substring(1, 2), 16) == gIO.TT)
+                        string item = (string)(cboTypeCode.Items[i]);
+                        if (Convert.ToByte(item.Substring(1, 2), 16) == gIO.TT)
                         {
                             useChannelTypeCode[0] = (byte)gIO.TT;
                             cboTypeCode.SelectedIndex = i;
@@ -1059,7 +1059,6 @@ namespace LANNOTRA
             string value = string.Empty;
             System.Collections.ArrayList tagArray = new System.Collections.ArrayList();
             System.Collections.ArrayList valueArray = new System.Collections.ArrayList();
-            string strMessage = string.Empty;
             try
             {
                 foreach (Control ctTemp in this.Controls)
@@ -1115,7 +1114,6 @@ namespace LANNOTRA
         {
             System.Collections.ArrayList tagArray = new System.Collections.ArrayList();
             System.Collections.ArrayList valueArray = new System.Collections.ArrayList();
-            string strMessage = string.Empty;
             try
             {
                 if (Document.LoadLanguage(ID, Utility.UseLanguage, ref tagArray, ref valueArray))
